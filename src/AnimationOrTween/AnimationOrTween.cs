@@ -1,0 +1,43 @@
+namespace AnimationOrTween {
+  /// <summary>
+  /// The values -1, 0 and 1 let a direction act as a sign. DisableCondition uses the same numbers.
+  /// </summary>
+  public enum Direction {
+    Reverse = -1,
+    Toggle = 0,
+    Forward = 1
+  }
+
+  public enum DisableCondition {
+    DisableAfterReverse = -1,
+    DoNotDisable = 0,
+    DisableAfterForward = 1
+  }
+
+  public enum EnableCondition {
+    DoNothing = 0,
+    EnableThenPlay = 1,
+    IgnoreDisabledState = 2
+  }
+
+  public enum Trigger {
+    OnClick,
+    OnHover,
+    OnPress,
+    OnHoverTrue,
+    OnHoverFalse,
+    OnPressTrue,
+    OnPressFalse,
+    OnActivate,
+    OnActivateTrue,
+    OnActivateFalse,
+    OnDoubleClick,
+    OnSelect,
+    OnSelectTrue,
+    OnSelectFalse,
+    /// <summary>
+    /// None is last (14), so default(Trigger) is OnClick.
+    /// </summary>
+    None
+  }
+}

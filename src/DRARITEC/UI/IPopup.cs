@@ -1,0 +1,11 @@
+namespace DRARITEC.UI
+{
+	public interface IPopup
+	{
+		void Show();
+		void Hide();
+
+		void StartAnimation();
+		void FinishAnimation();
+	}
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+namespace DRARITEC.Unity
+{
+    /// <summary>
+    /// Gives each renderer its own material so changes on this object don't show on others sharing
+    /// the material.
+    /// </summary>
+    internal class SharedMaterialDetacher : MonoBehaviour
+    {
+        [HideInInspector, SerializeField]
+        private Material _materialCopy;
+
+        public void Awake()
+        {
+            Renderer renderer = null;
+            renderer = GetComponent<Renderer>();
+
+            if (renderer == null)
+            {
+                return;
+            }
+
+            // Reading renderer.material already makes a copy; this wraps it in a second one, which
+            // is the one this component owns and destroys.
+            _materialCopy = new Material(renderer.material);
+            
+            renderer.material = _materialCopy;
+        }
+
+        public void OnDestroy()
+        {
+            if (_materialCopy != null)
+            {
+                // Materials made at runtime are not freed with the object, so the copy is
+                // destroyed here to avoid leaking it.
+                DestroyImmediate(_materialCopy);
+            }
+        }
+    }
+}

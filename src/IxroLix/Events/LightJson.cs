@@ -1,0 +1,97 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace IxroLix.Events
+{
+    /// <summary>
+    /// Minimal serializer for strings, numbers, bools, dictionaries and lists only.
+    /// </summary>
+    internal class LightJson
+    {
+        public static string ToJson(IEnumerable<KeyValuePair<string, object>> eventParams)
+        {
+            if (eventParams == null)
+            {
+                return null;
+            }
+
+            return WritePairs(eventParams);
+        }
+
+        private static string WritePairs(IEnumerable<KeyValuePair<string, object>> eventParams)
+        {
+            if (!eventParams.Any())
+            {
+                return "{}";
+            }
+
+            var items = eventParams.Select(p => PairToJson(p));
+            // Keys are written without escaping, so a quote in a key breaks the JSON.
+            return "{" + items.Aggregate((p1, p2) => p1 + "," + p2) + "}";
+        }
+
+        private static string WriteArray(IEnumerable enumerable)
+        {
+            var sb = new StringBuilder();
+            foreach (object item in enumerable)
+            {
+                if (sb.Length > 0)
+                {
+                    sb.Append(",");
+                }
+                sb.Append(ObjectToJson(item));
+            }
+            sb.Append("]");
+            return "[" + sb;
+        }
+
+        private static string PairToJson(KeyValuePair<string, object> pair)
+        {
+            return "\"" + pair.Key + "\":" + ObjectToJson(pair.Value);
+        }
+
+        public static string ObjectToJson(object obj)
+        {
+            if (obj == null)
+            {
+                return "null";
+            }
+            if (obj is string)
+            {
+                // Double quotes inside strings become single quotes instead of being escaped.
+                return "\"" + obj.ToString().Replace('"', '\'') + "\"";
+            }
+            if (obj is char || obj is DateTime)
+            {
+                return "\"" + obj + "\"";
+            }
+            if (obj is bool)
+            {
+                return (bool) obj ? "true" : "false";
+            }
+            // Checked before IEnumerable, since a dictionary is also enumerable and must become an
+            // object, not an array.
+            if (obj is KeyValuePair<string, object>)
+            {
+                return "{" + PairToJson((KeyValuePair<string, object>) obj) + "}";
+            }
+            var pairs = obj as IEnumerable<KeyValuePair<string, object>>;
+            if (pairs != null)
+            {
+                return WritePairs(pairs);
+            }
+            var objects = obj as IEnumerable;
+            if (objects != null)
+            {
+                return WriteArray(objects);
+            }
+
+            // Numbers use ToString with the current culture, so a comma decimal separator gives
+            // invalid JSON.
+            return obj.ToString().Replace('"', '\'');
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace UnityDI.Finders
+{
+
+    public interface IGameObjectFinder
+    {
+
+        GameObject Find(string path);
+
+    }
+
+}

@@ -1,0 +1,11 @@
+namespace UnityDI
+{
+
+    public interface IDependent
+    {
+
+        void OnInjected();
+
+    }
+
+}
