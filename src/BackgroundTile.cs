@@ -11,6 +11,11 @@ public class BackgroundTile : MonoBehaviour
         _sky.material.color = color;
     }
 
+    public void SetBacgroundColor(Color color)
+    {
+        _background.material.color = color;
+    }
+
     void Start()
     {
     }

@@ -513,8 +513,8 @@ namespace DRARITEC.Bears
                     // Sky, background and fog are all skipped when no MapBackground was found.
                     if (_mapBackground != null)
                     {
-                        _mapBackground.SetSkyColor(bgColor);
-                        _mapBackground.SetBacgroundColor(imgColor);
+                        _mapBackground.SetSkyColor(imgColor);
+                        _mapBackground.SetBacgroundColor(bgColor);
                         RenderSettings.fogColor = fogColor;
                     }
                 }

@@ -91,7 +91,7 @@ namespace DRARITEC.Bears {
         /// Runs only once. Later calls return early, so the slot handlers below are never added
         /// twice.
         /// </summary>
-        public void Done() {
+        public override void Done() {
             if (_isDone) {
                 return;
             }

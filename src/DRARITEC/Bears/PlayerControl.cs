@@ -438,8 +438,7 @@ namespace DRARITEC.Bears
         return;
       }
 
-      // _occupiedInteractiveZones is only emptied here and never filled, so this check does not
-      // stop repeated triggers.
+      // A zone's stay actions are started once until the hero exits the zone.
       if (_occupiedInteractiveZones.Contains(zone))
       {
         return;
@@ -447,6 +446,7 @@ namespace DRARITEC.Bears
 
       if (executionList.Count > 0)
       {
+        _occupiedInteractiveZones.Add(zone);
         StartCoroutine(ActionInInteractiveZoneCoroutine(executionList));
       }
     }

@@ -28,6 +28,7 @@ namespace DRARITEC.Bears {
 			base.Awake();
 			DontDestroyOnLoad(this);
 
+			_gameplayScenes = new List<string>(Resources.Load<TextAsset>(Path).text.Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries));
 			StateSerializer.Init(_gameplayScenes);
 		}
 

@@ -152,7 +152,7 @@ namespace DRARITEC.Bears {
             yield return new WaitForSeconds(1);
             // This assumes a TweenAlpha exists whenever a TweenScale does.
             if(_tweeScale != null) {
-                _tweeScale.duration = _tweeScale.duration = 0.5f;
+                _tweeScale.duration = _tweenAlpha.duration = 0.5f;
                 _tweeScale.PlayReverse();
                 _tweenAlpha.PlayReverse();
             }

@@ -10,7 +10,10 @@ namespace DRARITEC.Statistics
     Map,
     Minigames,
     InApp,
-    Banners
+    Banners,
+    Banner = Banners,
+    GameplayMain,
+    CharacterGag
   }
 
   /// <summary>

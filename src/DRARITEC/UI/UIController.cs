@@ -225,7 +225,7 @@ namespace DRARITEC.UI
 		public bool IsClickButton(Vector3 touch)
 		{
 			var ray = _uiCamera.cachedCamera.ScreenPointToRay(touch);
-			var hits = Physics.RaycastAll(ray, 20.0f, _uiCamera.gameObject.layer);
+			var hits = Physics.RaycastAll(ray, 20.0f, 1 << _uiCamera.gameObject.layer);
 
 			return hits.Any(h => h.collider.GetComponent<UIButton>() != null);
 		}

@@ -1,6 +1,7 @@
 namespace DRARITEC.Bears.UserInput
 {
   using System.Collections.Generic;
+  using DRARITEC.UserInput;
 
   public interface IInputController
   {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;	using System.Linq;
 using UnityDI;						using UnityEngine;
 
-namespace DRARITEC.Bears.UserInput
+namespace DRARITEC.UserInput
 {
     internal class InputController : IInputController {
         private bool _isEnabled;
@@ -30,6 +30,10 @@ namespace DRARITEC.Bears.UserInput
         
         public IEnumerable<Touch> Touches {
             get { return TouchProvider.Touches; }
+        }
+
+        public float DeltaZoom {
+            get { return TouchProvider.DeltaZoom; }
         }
 
         public InputController() {

@@ -1,0 +1,7 @@
+namespace DRARITEC.Audio
+{
+    public enum Playlist
+    {
+        Default
+    }
+}

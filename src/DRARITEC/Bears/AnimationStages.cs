@@ -1,0 +1,10 @@
+namespace DRARITEC.Bears
+{
+    public enum AnimationStages
+    {
+        Enter,
+        Play,
+        Stop,
+        Leave
+    }
+}

@@ -1,0 +1,12 @@
+namespace DRARITEC.Bears
+{
+    public enum MiniGame
+    {
+        EraserAutumn,
+        EraserSnow,
+        EraserStones,
+        PhotoHunting,
+        Plastic,
+        Wearing
+    }
+}

@@ -1,0 +1,15 @@
+namespace DRARITEC.IAP
+{
+    /// <summary>
+    /// Generated holder of the Apple root certificate data; no key is made here, so it is empty.
+    /// </summary>
+    public class AppleTangle
+    {
+        private static readonly byte[] _data = new byte[0];
+
+        public static byte[] Data()
+        {
+            return _data;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using DRARITEC.Bears;
+using DRARITEC.UI;
+using DRARITEC.UserInput;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class LaunchTests : GameTest
+	{
+		[Fact]
+		public void FirstLaunchGoesFromInitToTheMapGui()
+		{
+			var ui = Launch();
+
+			Assert.True(ui.GameIsLoaded);
+			Assert.Equal("Map", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.IsType<MapPopup>(ui.CurrentPopup);
+			Assert.True(GameMain.FirstRun);
+			Assert.Equal("1.0.0", GameMain.Version);
+			Assert.NotNull(ui.InputController as InputController);
+		}
+	}
+}
