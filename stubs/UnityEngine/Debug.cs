@@ -36,10 +36,6 @@ namespace UnityEngine
 			Console.WriteLine("Exception: " + exception);
 		}
 
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest)
-		{
-		}
-
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color)
 		{
 		}

@@ -175,20 +175,10 @@ namespace UnityEngine
 				s_frame++;
 				s_time = s_frame / 30.0;
 				Input.NextFrame();
-				var starts = MonoBehaviour.s_starts;
-				for (int i = 0; i < starts.Count; i++)
-				{
-					var b = starts[i];
-					b.m_queued = false;
-					if (!b.m_destroyed && !b.m_started && b.m_on && !b.m_dying && !b.m_go.m_dying)
-					{
-						b.m_started = true;
-						b.Call("Start");
-					}
-				}
-				starts.Clear();
+				Starts();
 				Send("FixedUpdate");
 				FixedStepSimulation();
+				Starts();
 				Send("Update");
 				for (int i = 0; i < s_invokes.Count; i++)
 				{
@@ -203,6 +193,7 @@ namespace UnityEngine
 				}
 				Resume(1);
 				AnimateSimulation(FrameTime);
+				Starts();
 				Send("LateUpdate");
 				Resume(2);
 				FlushDestroys();
@@ -224,6 +215,23 @@ namespace UnityEngine
 				}
 			if (s_pendingLoad >= 0)
 				LoadPending();
+		}
+
+		/// <summary>Pending Starts: Unity runs them on the frame a script is enabled, before its first FixedUpdate, Update or LateUpdate.</summary>
+		static void Starts()
+		{
+			var starts = MonoBehaviour.s_starts;
+			for (int i = 0; i < starts.Count; i++)
+			{
+				var b = starts[i];
+				b.m_queued = false;
+				if (!b.m_destroyed && !b.m_started && b.m_on && !b.m_dying && !b.m_go.m_dying)
+				{
+					b.m_started = true;
+					b.Call("Start");
+				}
+			}
+			starts.Clear();
 		}
 
 		static void Send(string message)

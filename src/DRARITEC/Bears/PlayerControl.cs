@@ -447,15 +447,16 @@ namespace DRARITEC.Bears
       if (executionList.Count > 0)
       {
         _occupiedInteractiveZones.Add(zone);
-        StartCoroutine(ActionInInteractiveZoneCoroutine(executionList));
+        StartCoroutine(ActionInInteractiveZoneCoroutine(executionList, zone));
       }
     }
 
-    private IEnumerator ActionInInteractiveZoneCoroutine(List<EventDelegate> executionList)
+    private IEnumerator ActionInInteractiveZoneCoroutine(List<EventDelegate> executionList, InteractiveZone zone)
     {
       bool isExecuted = false;
-      // Waits until the hero has fully stopped before running the zone actions.
-      while (!isExecuted)
+      // Waits until the hero has fully stopped before running the zone actions; leaving the zone
+      // first drops them.
+      while (!isExecuted && _occupiedInteractiveZones.Contains(zone))
       {
         yield return new WaitForEndOfFrame();
         if (!isExecuted && _currentSpeed == 0f)

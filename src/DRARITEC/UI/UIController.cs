@@ -291,7 +291,7 @@ namespace DRARITEC.UI
                 // products, but not over the AllInApps one.
                 if (CurrentPopup is MapPopup
                     || (CurrentPopup is PurchasePopup && InAppManager.CurrentProduct != null
-                        && InAppManager.CurrentProduct.Id != "AllInApps"))
+                        && InAppManager.CurrentProduct.Id != InAppManager.GetProductByPurchaseName("AllInApps").Id))
                 {
                     ShowPurchaseFullVersionPopup();
                 }

@@ -1,15 +1,12 @@
-using UnityEngine;
-
 namespace DRARITEC.Unity.DebugUtils
 {
     /// <summary>
-    /// Draws debug lines with the chosen renderer; nothing is drawn until a renderer is set.
+    /// Settings for drawing debug lines: the renderer, depth test and how long a line stays.
     /// </summary>
     public class DebugDraw
     {
         public enum RendererType
         {
-            NONE,
             DEBUG
         }
 
@@ -32,14 +29,6 @@ namespace DRARITEC.Unity.DebugUtils
         public void SetRendererType(RendererType rendererType)
         {
             _rendererType = rendererType;
-        }
-
-        public void DrawLine(Vector3 from, Vector3 to, Color color)
-        {
-            if (_rendererType == RendererType.DEBUG)
-            {
-                Debug.DrawLine(from, to, color, Duration, DepthTest);
-            }
         }
     }
 }
