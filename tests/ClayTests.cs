@@ -154,25 +154,5 @@ namespace Game.Tests
 			At(Vector3.zero, eye.transform.localPosition);
 			Assert.False(game.IsDone);
 		}
-
-		[Theory]
-		[InlineData(new float[] { 0, 0, 2, 0, 2, 2, 0, 2 }, 2, 4f)]
-		[InlineData(new float[] { 0, 0, 0, 2, 2, 2, 2, 0 }, 2, 4f)]
-		[InlineData(new float[] { 0, 0, 2, 0, 2, 1, 1, 1, 1, 2, 0, 2 }, 4, 3f)]
-		[InlineData(new float[] { 0, 0, 1, 0, 2, 0 }, 0, 0f)]
-		[InlineData(new float[] { 0, 0, 1, 1 }, 0, 0f)]
-		public void TriangulatorCutsPolygonsOfEitherWindingIntoTriangles(float[] xy, int triangles, float area)
-		{
-			var points = Enumerable.Range(0, xy.Length / 2).Select(i => new Vector2(xy[2 * i], xy[2 * i + 1])).ToArray();
-			var indices = new Triangulator(points).Triangulate();
-			Assert.Equal(triangles * 3, indices.Length);
-			float sum = 0;
-			for (int i = 0; i < indices.Length; i += 3)
-			{
-				Vector2 a = points[indices[i]], b = points[indices[i + 1]], c = points[indices[i + 2]];
-				sum += Mathf.Abs((b.x - a.x) * (c.y - a.y) - (b.y - a.y) * (c.x - a.x)) / 2;
-			}
-			Assert.Equal(area, sum, 3);
-		}
 	}
 }

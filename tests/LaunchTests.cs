@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using DRARITEC.Bears;
 using DRARITEC.UI;
 using DRARITEC.UserInput;
@@ -8,9 +10,20 @@ namespace Game.Tests
 	public class LaunchTests : GameTest
 	{
 		[Fact]
-		public void FirstLaunchGoesFromInitToTheMapGui()
+		public void FirstLaunchGoesFromInitToTheMapGuiWithoutErrors()
 		{
-			var ui = Launch();
+			var log = new StringWriter();
+			var console = Console.Out;
+			Console.SetOut(log);
+			UIController ui;
+			try
+			{
+				ui = Launch();
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
 
 			Assert.True(ui.GameIsLoaded);
 			Assert.Equal("Map", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -18,6 +31,8 @@ namespace Game.Tests
 			Assert.True(GameMain.FirstRun);
 			Assert.Equal("1.0.0", GameMain.Version);
 			Assert.NotNull(ui.InputController as InputController);
+			Assert.DoesNotContain("Exception", log.ToString());
+			Assert.DoesNotContain("Error", log.ToString());
 		}
 	}
 }

@@ -37,7 +37,6 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    public float tweenFactor { get { return mFactor; } set { mFactor = Math.Clamp(value, 0f, 1f); } }
 
     protected virtual void Start() { Update(); }
 
@@ -141,13 +140,6 @@ public abstract class UITweener : MonoBehaviour
 
     public void PlayForward() { Play(true); }
     public void PlayReverse() { Play(false); }
-
-    public void ResetToBeginning()
-    {
-        mStarted = false;
-        mFactor = amountPerDelta < 0f ? 1f : 0f;
-        Sample(mFactor, false);
-    }
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 }

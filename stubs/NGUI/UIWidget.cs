@@ -53,7 +53,6 @@ public class UIAtlas : MonoBehaviour
     [SerializeField] float mPixelSize = 1f;
     [SerializeField] UIAtlas mReplacement;
 
-    public List<UISpriteData> spriteList { get { return mSprites; } set { mSprites = value; } }
     public float pixelSize { get { return mReplacement != null ? mReplacement.pixelSize : mPixelSize; } set { mPixelSize = value; } }
     public UIAtlas replacement { get { return mReplacement; } set { mReplacement = value; } }
 

@@ -51,12 +51,6 @@ public class UniWebView : MonoBehaviour
 	}
 
 	// What the native view sends: a "uniwebview://" link the page opened, and the back button.
-	internal void ReceivedMessage(string rawMessage)
-	{
-		if (OnReceivedMessage != null)
-			OnReceivedMessage(this, new UniWebViewMessage(rawMessage));
-	}
-
 	internal void BackButtonPressed()
 	{
 		if (OnWebViewShouldClose == null || OnWebViewShouldClose(this))

@@ -142,12 +142,8 @@ namespace UnityEngine
 		}
 
 		public void SetBool(string name, bool value) => SetFloat(name, value ? 1f : 0f);
-		public bool GetBool(string name) => GetFloat(name) > 0f;
-		public void SetInteger(string name, int value) => SetFloat(name, value);
-		public int GetInteger(string name) => (int)GetFloat(name);
 		public void SetFloat(string name, float value) => _parameters[StringToHash(name)] = value;
 		public float GetFloat(string name) => _parameters.TryGetValue(StringToHash(name), out float v) ? v : 0f;
-		public void ResetTrigger(string name) => SetFloat(name, 0f);
 
 		public void SetTrigger(string name)
 		{

@@ -13,8 +13,6 @@ namespace UnityEngine
 		[SerializeField]
 		private float m_NearClipPlane = 0.3f;
 		[SerializeField]
-		private float m_FarClipPlane = 1000f;
-		[SerializeField]
 		private bool m_Orthographic;
 		[SerializeField]
 		private float m_OrthographicSize = 5f;
@@ -43,11 +41,7 @@ namespace UnityEngine
 		// Set only while a camera renders; nothing renders here.
 		public static Camera current => null;
 
-		public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
-		public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
-		public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
 		public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
-		public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
 		public float depth { get => m_Depth; set => m_Depth = value; }
 		public int cullingMask { get => m_CullingMask; set => m_CullingMask = value; }
 		public int pixelWidth => Screen.width;

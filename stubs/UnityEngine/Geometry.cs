@@ -133,7 +133,6 @@ namespace UnityEngine
 		public float distance { get => m_Distance; set => m_Distance = value; }
 
 		public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(m_Normal, point) + m_Distance;
-		public bool GetSide(Vector3 point) => GetDistanceToPoint(point) > 0f;
 
 		public bool Raycast(Ray ray, out float enter)
 		{

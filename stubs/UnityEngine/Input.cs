@@ -43,11 +43,6 @@ namespace UnityEngine
 			return button == 0 && _active && _touch.phase == TouchPhase.Ended;
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return _keys.Contains(key);
-		}
-
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return _keys.Contains(key);

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's 3D physics (Unity engine is not available here): Collider, BoxCollider,
-// SphereCollider, CharacterController, Rigidbody, RaycastHit, ControllerColliderHit and Physics queries. Shapes
+// SphereCollider, CharacterController, RaycastHit, ControllerColliderHit and Physics queries. Shapes
 // are tested as world AABBs (boxes, controllers) and spheres; nothing moves by itself. Trigger messages are sent
 // from Host.FixedStepSimulation (HostSimulation.cs).
 using System.Collections.Generic;
@@ -23,7 +23,6 @@ namespace UnityEngine
 
 		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
 		public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
 		// World axis-aligned bounds (the corners of the local box moved by the transform).
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
@@ -159,14 +158,9 @@ namespace UnityEngine
 		[SerializeField]
 		private float m_Height = 2f;
 
-		private Vector3 _velocity;
-		private bool _isGrounded;
-
 		public Vector3 center { get => m_Center; set => m_Center = value; }
 		public float radius { get => m_Radius; set => m_Radius = value; }
 		public float height { get => m_Height; set => m_Height = value; }
-		public Vector3 velocity => _velocity;
-		public bool isGrounded => _isGrounded;
 		public override Bounds bounds => BoxBounds(m_Center, new Vector3(m_Radius * 2f, Mathf.Max(m_Height, m_Radius * 2f), m_Radius * 2f));
 
 		public CollisionFlags Move(Vector3 motion)
@@ -184,20 +178,14 @@ namespace UnityEngine
 				flags = CollisionFlags.Below;
 			}
 			transform.position = end;
-			_isGrounded = flags == CollisionFlags.Below;
-			_velocity = Time.deltaTime > 0f ? (end - start) / Time.deltaTime : Vector3.zero;
 			var shape = WorldShape;
 			foreach (var other in All.ToArray())
 			{
 				if (other != this && other.IsLive && !other.isTrigger && other.gameObject != gameObject && shape.Overlaps(other.WorldShape, false))
 				{
 					flags |= CollisionFlags.Sides;
-					var point = other.bounds.ClosestPoint(end);
-					gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit
-					{
-						controller = this, collider = other, point = point, normal = (end - point).normalized,
-						moveDirection = motion.normalized, moveLength = motion.magnitude
-					}, SendMessageOptions.DontRequireReceiver);
+					gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = other },
+						SendMessageOptions.DontRequireReceiver);
 				}
 			}
 			return flags;
@@ -206,24 +194,10 @@ namespace UnityEngine
 
 	public class ControllerColliderHit
 	{
-		public CharacterController controller { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody => collider.attachedRigidbody;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-		public Vector3 moveDirection { get; internal set; }
-		public float moveLength { get; internal set; }
 	}
 
-	public class Rigidbody : Component
-	{
-		[SerializeField]
-		private bool m_IsKinematic;
-
-		public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
-	}
 
 	public struct RaycastHit
 	{
@@ -232,14 +206,12 @@ namespace UnityEngine
 		public float distance { get; set; }
 		public Collider collider { get; internal set; }
 		public Transform transform => collider != null ? collider.transform : null;
-		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 	}
 
 	public static class Physics
 	{
 		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
 
 		// Hits on enabled colliders of active objects whose layer is in the mask, nearest first; triggers included.
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)

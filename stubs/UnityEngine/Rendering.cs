@@ -11,13 +11,10 @@ namespace UnityEngine
 		private bool m_Enabled = true;
 		[SerializeField]
 		private Material[] m_Materials = new Material[0];
-		[SerializeField]
-		private int m_SortingOrder;
 
 		private Material _instance;
 
 		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-		public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
 
 		public Material sharedMaterial
 		{
@@ -46,7 +43,6 @@ namespace UnityEngine
 			set => sharedMaterial = _instance = value;
 		}
 
-		public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])value.Clone(); }
 	}
 
 	public class MeshRenderer : Renderer
@@ -60,7 +56,6 @@ namespace UnityEngine
 
 		private Mesh _instance;
 
-		public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
 
 		// With no mesh assigned a new empty one is made.
 		public Mesh mesh
@@ -96,16 +91,6 @@ namespace UnityEngine
 		public int[] triangles { get; set; } = new int[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Bounds bounds { get; set; }
-
-		public void RecalculateBounds()
-		{
-			var b = new Bounds(vertices.Length > 0 ? vertices[0] : Vector3.zero, Vector3.zero);
-			foreach (var v in vertices)
-			{
-				b.Encapsulate(v);
-			}
-			bounds = b;
-		}
 	}
 
 	public class Material : Object
@@ -162,7 +147,6 @@ namespace UnityEngine
 		}
 
 		public static void SetGlobalVector(string name, Vector4 value) => GlobalVectors[name] = value;
-		public static Vector4 GetGlobalVector(string name) => GlobalVectors.TryGetValue(name, out Vector4 v) ? v : Vector4.zero;
 
 		internal static void ResetAll()
 		{

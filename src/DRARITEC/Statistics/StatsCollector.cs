@@ -16,7 +16,7 @@ namespace DRARITEC.Statistics {
 		private string _minigameId;
 		private string _scene;
 
-		private List<IStatSender> _senders;
+		private List<IStatSender> _senders = new List<IStatSender>();
 
 		public bool FirstRun {
 			get { return !PlayerPrefs.HasKey(FirstRunKey); }
