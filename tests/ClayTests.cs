@@ -37,16 +37,6 @@ namespace Game.Tests
 
 		protected static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 
-		protected static UIController LeaveHome()
-		{
-			var ui = Launch();
-			Host.TouchDown(new Vector2(640, 360));
-			Host.Step();
-			Host.TouchUp();
-			Host.Run(2f);
-			return ui;
-		}
-
 		/// <summary>Walks from Kesha's home toward a door (clay: screen y 600, dressing: y 120) and enters.</summary>
 		protected static T Enter<T>(float touchY, float seconds) where T : MinigameBase
 		{

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using DarkTonic.MasterAudio;
+using DRARITEC.Bears;
 using DRARITEC.IAP;
 using DRARITEC.UI;
 using Example;
@@ -52,6 +53,19 @@ namespace Game.Tests
 			Host.LoadFirstScene();
 			RunUntil(() => UnityEngine.Object.FindObjectOfType<UIController>() is UIController c && c.GameIsLoaded, 15f);
 			return UnityEngine.Object.FindObjectOfType<UIController>();
+		}
+
+		/// <summary>
+		/// Launches and taps Kesha out of her home; she is the controlled hero then.
+		/// </summary>
+		protected static UIController LeaveHome()
+		{
+			var ui = Launch();
+			Host.TouchDown(new Vector2(640, 360));
+			Host.Step();
+			Host.TouchUp();
+			Assert.True(RunUntil(() => EndlessLandscape.Instance.ActiveHero != null && EndlessLandscape.Instance.ActiveHero.IsControlled, 3f), "Kesha did not come out");
+			return ui;
 		}
 
 		/// <summary>

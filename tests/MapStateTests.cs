@@ -17,15 +17,6 @@ namespace Game.Tests
 		protected static PlayerControl Hero => Map.ActiveHero;
 		protected static GameState Saved => Find<PlayerPrefsStateSerializer>().Load();
 
-		/// <summary>Launches and taps Kesha out of her home; she is the controlled hero then.</summary>
-		protected static UIController LeaveHome()
-		{
-			var ui = Launch();
-			Tap(new Vector2(640, 360));
-			Assert.True(RunUntil(() => Hero != null && Hero.IsControlled, 3f), "Kesha did not come out");
-			return ui;
-		}
-
 		protected static void Tap(Vector2 screen)
 		{
 			Host.TouchDown(screen);

@@ -12,7 +12,7 @@ namespace Game.Tests
 		/// <summary>Walks to the clay door, enters and opens the shape window.</summary>
 		static LevelLoader OpenShapes(out UIController ui)
 		{
-			ui = LaunchAndLeaveHome();
+			ui = LeaveHome();
 			Walk(640, 600, 1.5f);
 			Await<EnterMiniGamePopup>(ui);
 			Click(Scenes.Names.EnterButton);

@@ -33,7 +33,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheOfferOverAPurchaseNeedsTheInternetAndAnInitedStoreBeforeTheGate()
 		{
-			var ui = LaunchAndLeaveHome();
+			var ui = LeaveHome();
 			WalkToFox(ui);
 			Host.SetReachability(NetworkReachability.NotReachable);
 			Click(Scenes.Names.BuyFullVersionButton);
@@ -53,7 +53,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheRightDigitsBuyTheFullVersion()
 		{
-			var ui = LaunchAndLeaveHome();
+			var ui = LeaveHome();
 			HMSPayActivity.AnswerPaid = true;
 			WalkToFox(ui);
 			foreach (var digit in OpenGate(ui))
@@ -71,7 +71,7 @@ namespace Game.Tests
 		[InlineData("escape")]
 		public void AWrongDigitOrBackCancels(string how)
 		{
-			var ui = LaunchAndLeaveHome();
+			var ui = LeaveHome();
 			HMSPayActivity.AnswerPaid = true;
 			WalkToFox(ui);
 			int canceled = 0;

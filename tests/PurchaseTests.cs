@@ -17,15 +17,6 @@ namespace Game.Tests
 	{
 		protected static InAppPurchaseManager Shop => Find<InAppPurchaseManager>();
 
-		/// <summary>Launches and taps the hero out of its home, ready to walk.</summary>
-		protected static UIController LaunchAndLeaveHome()
-		{
-			var ui = Launch();
-			Walk(640, 360, 0);
-			Host.Run(1f);
-			return ui;
-		}
-
 		protected static void Walk(float x, float y, float seconds)
 		{
 			Host.TouchDown(new Vector2(x, y));
@@ -64,7 +55,7 @@ namespace Game.Tests
 		[Fact]
 		public void LockedFoxOffersPurchaseAndTheRefusedPaymentShowsTheError()
 		{
-			var ui = LaunchAndLeaveHome();
+			var ui = LeaveHome();
 			var told = new List<string[]>();
 			Shop.OnPurchaseSuccess += told.Add;
 			WalkToFox(ui);
@@ -119,7 +110,7 @@ namespace Game.Tests
 		[Fact]
 		public void BuyingNeedsTheInternetFirstAndThenAnInitedStore()
 		{
-			var ui = LaunchAndLeaveHome();
+			var ui = LeaveHome();
 			var popup = WalkToFox(ui);
 			Host.SetReachability(NetworkReachability.NotReachable);
 			HMSPayActivity.AnswerPaid = true;
@@ -140,7 +131,7 @@ namespace Game.Tests
 		[Fact]
 		public void APaidAnswerUnlocksFoxOffersTheSwapAndIsSaved()
 		{
-			var ui = LaunchAndLeaveHome();
+			var ui = LeaveHome();
 			HMSPayActivity.AnswerPaid = true;
 			WalkToFox(ui);
 			Click(Scenes.Names.BuyButton);
