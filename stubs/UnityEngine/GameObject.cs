@@ -85,6 +85,7 @@ namespace UnityEngine
 					if (t != null && GetComponent(t) == null)
 						AddComponent(t);
 			var c = AddRaw(componentType);
+			FillDefaults(c);
 			if (c is MonoBehaviour b && Host.s_defer == 0 && activeInHierarchy)
 				MonoBehaviour.Wake(b);
 			return c;

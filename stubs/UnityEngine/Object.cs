@@ -222,6 +222,17 @@ namespace UnityEngine
 			return t.IsClass && !t.IsAbstract && t != typeof(object) && !typeof(Delegate).IsAssignableFrom(t) && t.IsSerializable;
 		}
 
+		/// <summary>Unity's serializer never leaves a serialized string, array, list or [Serializable] class null.</summary>
+		internal static void FillDefaults(object o)
+		{
+			foreach (var f in Fields(o.GetType()))
+			{
+				var t = f.FieldType;
+				if (!t.IsValueType && !typeof(Object).IsAssignableFrom(t) && f.GetValue(o) == null)
+					f.SetValue(o, t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : New(t));
+			}
+		}
+
 		static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
 		{
 			foreach (var f in Fields(src.GetType()))
