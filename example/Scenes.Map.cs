@@ -12,9 +12,11 @@ namespace Example
 		/// Map layout in world units: the camera rides on FollowObject 8 up and 8 back, looking 45 degrees down, so
 		/// the followed hero stays in the middle of the screen. Homes lie in every 30 x 30 tile (tile 0 at the origin);
 		/// a hero stopping in a home's or a door's zone gets its entry popup; a tap on the wardrobe opens the dressing one.
+		/// Each tile also holds an animation spot with a clickable object beside it, and an aerostat spot.
 		/// </summary>
 		public static readonly Vector3 KeshaHome = Vector3.zero, ClodHome = new Vector3(8, 0, 0), FoxHome = new Vector3(-8, 0, 0),
-			PlasticDoor = new Vector3(0, 0, 8), WearingDoor = new Vector3(0, 0, -8), Wardrobe = new Vector3(-4, 0, 6);
+			PlasticDoor = new Vector3(0, 0, 8), WearingDoor = new Vector3(0, 0, -8), Wardrobe = new Vector3(-4, 0, 6),
+			AnimationSpot = new Vector3(-6, 0, -13), Tent = new Vector3(-10, 0, -13), AerostatSpot = new Vector3(6, 0, -13);
 
 		public static void BuildMap()
 		{
@@ -23,6 +25,7 @@ namespace Example
 			var camera = Go("Main Camera", follow.transform, 0, 8, -8);
 			camera.transform.localRotation = Quaternion.Euler(45, 0, 0);
 			Add<Camera>(camera).tag = "MainCamera";
+			Add<UICamera>(camera);
 			var pointer = Go("AttractionPointer", follow.transform);
 			followObject.AttractionPointer = Add<AttractionPointer>(pointer);
 			pointer.SetActive(false);
@@ -118,13 +121,38 @@ namespace Example
 			for (int i = 0; i < 4; i++)
 			{
 				var q = Go("Quad" + i, go.transform, i % 2 == 0 ? -7.5f : 7.5f, 0, i < 2 ? -7.5f : 7.5f);
-				Add<Quad>(q, "_quadPrefab", quad, "BgSkyColor", new Color(0.5f, 0.7f, 1f), "BgImgColor", new Color(0.4f + 0.1f * i, 0.8f, 0.4f),
+				Add<Quad>(q, "_quadPrefab", quad, "BgSkyColor", new Color(0.5f, 0.6f + 0.1f * i, 1f), "BgImgColor", new Color(0.4f + 0.1f * i, 0.8f, 0.4f),
 					"FogColor", new Color(0.8f, 0.8f, 0.9f - 0.1f * i));
 				quads.Add(q);
 			}
 			Add<Tile>(go, "Quads", quads.ToArray(), "_keshaHome", Home(HeroTypes.Kesha, go.transform, KeshaHome, enterPopup),
 				"_clodHome", Home(HeroTypes.Clod, go.transform, ClodHome, enterPopup), "_foxHome", Home(HeroTypes.Fox, go.transform, FoxHome, enterPopup));
+
+			var spots = Go("AnimationSpots", go.transform, AnimationSpot.x, AnimationSpot.y, AnimationSpot.z);
+			Spot<AnimationEvent>("AnimationSpot", spots.transform, Vector3.zero);
+			var clickable = Go("Tent", spots.transform, Tent.x - AnimationSpot.x, 0, Tent.z - AnimationSpot.z);
+			Box(clickable, false, 2);
+			Add<AnimationOnClick>(clickable);
+			var tent = Go("TentAnimation", clickable.transform);
+			Add<Animator>(tent).runtimeAnimatorController = new AnimatorController().AddState("Idle", 1f, true)
+				.AddState("Constructed", 1f, true).AddState("Destroyed", 1f, true)
+				.AddTransition(null, "Constructed", "Construct").AddTransition(null, "Destroyed", "Destroy");
+			Add<RandomInAnimController>(tent);
+			Add<SyncAnimationAcrossTiles>(tent);
+			Go("AerostatPosition", Spot<AerostatEvent>("AerostatSpot", go.transform, AerostatSpot).transform).AddComponent<AerostatPositioner>();
 			return go;
+		}
+
+		/// <summary>
+		/// A spot whose zone plays its animation event once a hero stops in it; the hero comes out at OutsidePoint.
+		/// </summary>
+		static T Spot<T>(string name, Transform parent, Vector3 at) where T : AnimationEvent
+		{
+			var go = Go(name, parent, at.x, at.y, at.z);
+			Box(go, true, 2);
+			var spot = Add<T>(go, "OutsidePoint", Go("OutsidePoint", go.transform, 0, 0, 3).transform);
+			Add<InteractiveZone>(go).OnStay.Add(new EventDelegate(spot, "Play"));
+			return spot;
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 using DarkTonic.MasterAudio;
 using DRARITEC.Animation;
@@ -20,14 +21,15 @@ namespace Game.Tests
 		{
 			Launch();
 			var mesh = GameObject.Find("KeshaMesh").transform;
-			Host.Step();
+			Host.Run(0.5f);
 			Assert.True(Plays("KeshaHome", mesh));
 
 			Host.TouchDown(new Vector2(640, 360));
 			Host.Step();
 			Host.TouchUp();
 			Host.Run(1.5f);
-			Assert.False(Plays("KeshaHome", mesh));
+			// Nor on the copies the other tiles hid, whose home loop came round while she went out.
+			Assert.DoesNotContain(MasterAudio.Playing, p => p.Key == "KeshaHome");
 
 			Host.TouchDown(new Vector2(900, 360));
 			Host.Run(1f);
@@ -50,9 +52,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>A creature whose "Breath" state plays the flame from its mouth to its tail, as its saved settings say.</summary>
-		static BaseAnimationController Dragon(string name, PrefabFX flame, float x)
+		static BaseAnimationController Dragon(string name, PrefabFX flame, float x, string settings = FxSettings)
 		{
-			Host.RegisterAsset("SavedSettings/CharControllers/" + name, new TextAsset(Encoding.UTF8.GetBytes(FxSettings)));
+			Host.RegisterAsset("SavedSettings/CharControllers/" + name, new TextAsset(Encoding.UTF8.GetBytes(settings)));
 			var go = Go(name, null, x);
 			Go("Mouth", go.transform, 0, 1);
 			Go("Tail", go.transform, 0, 3);
@@ -73,7 +75,11 @@ namespace Game.Tests
 		[Fact]
 		public void RestoredFxEventPlaysPooledEffectOnItsMountPointsBetweenItsTimes()
 		{
-			var dragon = Dragon("Dragon", Flame(), 0);
+			// Settings saved as the editor saves them name the container on the dragon itself.
+			var saved = Dragon("Dragon", Flame(), 0);
+			AnimationXMLSerializer.SaveFile(DataPath, "Dragon", new CharacterAnimationControllerXmlProxy("Dragon", saved));
+			UnityEngine.Object.DestroyImmediate(saved.gameObject);
+			var dragon = Dragon("Dragon", Flame(), 0, File.ReadAllText(DataPath + "/Dragon.xml"));
 			var mouth = dragon.transform.Find("Mouth");
 			var tail = dragon.transform.Find("Tail");
 			Host.Run(0.5f);

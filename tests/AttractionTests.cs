@@ -12,7 +12,7 @@ namespace Game.Tests
 		{
 			LeaveHome();
 			Relaunch();
-			Host.Step();
+			Host.Step(2);
 			return Map.AttractionPointer;
 		}
 

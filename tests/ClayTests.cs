@@ -1,5 +1,4 @@
 using System.Linq;
-using DarkTonic.MasterAudio;
 using DRARITEC.Bears;
 using DRARITEC.Bears.Config;
 using DRARITEC.UI;
@@ -32,8 +31,6 @@ namespace Game.Tests
 		protected static Vector2 OnScreen(Component c) => (Vector2)c.transform.position + new Vector2(640, 360);
 
 		protected static void At(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.1f, "at " + actual);
-
-		protected static int Played(Sound sound) => MasterAudio.Playing.Count(p => p.Key == sound.ToString());
 
 		protected static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 

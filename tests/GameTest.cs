@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using DarkTonic.MasterAudio;
 using DRARITEC.Bears;
@@ -95,6 +96,8 @@ namespace Game.Tests
 			Assert.True(Host.Click(name), "no active object named " + name);
 			Host.Step();
 		}
+
+		protected static int Played(Sound sound) => MasterAudio.Playing.Count(p => p.Key == sound.ToString());
 
 		protected static T Find<T>() where T : UnityEngine.Object
 		{

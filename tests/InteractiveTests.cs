@@ -87,13 +87,10 @@ namespace Game.Tests
 		public void AnimationSpotHoldsTheHeroThenLeavesItOutside(bool aerostat)
 		{
 			LeaveHome();
-			var spot = Scenes.Go("Spot", Map.transform, -5, 0, -5);
-			Scenes.Add<BoxCollider>(spot, "m_IsTrigger", true, "m_Size", new Vector3(2, 2, 2), "m_Center", Vector3.up);
-			var outside = Scenes.Go("Outside", spot.transform, 0, 0, -3).transform;
-			var play = aerostat ? Scenes.Add<AerostatEvent>(spot, "OutsidePoint", outside) : Scenes.Add<AnimationEvent>(spot, "OutsidePoint", outside);
-			Scenes.Add<InteractiveZone>(spot).OnStay.Add(new EventDelegate(play, "Play"));
+			var play = Map.Tiles[0].GetComponentsInChildren<AnimationEvent>().Single(e => e is AerostatEvent == aerostat);
+			var outside = play.OutsidePoint;
 
-			WalkTo(spot.transform.position);
+			WalkTo(play.transform.position);
 			Assert.True(AnimationEvent.IsAnimationEventStarted);
 			Assert.Same(play, Hero.CurrentAnimationEvent);
 			int touched = 0;
@@ -116,30 +113,16 @@ namespace Game.Tests
 		public void SpotAnimationsStayInStepAcrossTiles()
 		{
 			LeaveHome();
-			var controller = new AnimatorController().AddState("Idle", 1f, true).AddState("Built", 1f, true).AddState("Gone", 1f, true)
-				.AddTransition(null, "Built", "Construct").AddTransition(null, "Gone", "Destroy");
-			var balloons = Map.Tiles.Select(t =>
-			{
-				var spot = Scenes.Go("Spot", t.transform, 4, 0, -4);
-				Scenes.Add<AnimationEvent>(spot);
-				Scenes.Add<AnimationOnClick>(spot);
-				var balloon = Scenes.Go("Balloon", spot.transform);
-				Scenes.Add<Animator>(balloon).runtimeAnimatorController = controller;
-				Scenes.Add<RandomInAnimController>(balloon);
-				return Scenes.Add<SyncAnimationAcrossTiles>(balloon);
-			}).ToArray();
-			Host.Step(2);
-			var random = balloons[0].Animator.GetFloat("Random");
+			var tents = Map.Tiles.Select(t => t.GetComponentInChildren<SyncAnimationAcrossTiles>()).ToArray();
+			var random = tents[0].Animator.GetFloat("Random");
 
-			balloons[0].GetComponentInParent<AnimationEvent>().Play();
-			Host.Step(2);
-			Assert.True(balloons[0].Animator.GetCurrentAnimatorStateInfo(0).IsName("Idle"));
-			Assert.All(balloons.Skip(1), b => Assert.True(b.Animator.GetCurrentAnimatorStateInfo(0).IsName("Built")));
-			Assert.NotEqual(random, balloons[0].Animator.GetFloat("Random"));
+			WalkTo(Scenes.AnimationSpot);
+			Assert.True(tents[0].Animator.GetCurrentAnimatorStateInfo(0).IsName("Idle"));
+			Assert.All(tents.Skip(1), t => Assert.True(t.Animator.GetCurrentAnimatorStateInfo(0).IsName("Constructed")));
+			Assert.NotEqual(random, tents[0].Animator.GetFloat("Random"));
 
-			Assert.True(Host.Click("Spot"));
-			Host.Step(2);
-			Assert.All(balloons, b => Assert.True(b.Animator.GetCurrentAnimatorStateInfo(0).IsName("Gone")));
+			Tap(Screen(Scenes.Tent + Vector3.up));
+			Assert.All(tents, t => Assert.True(t.Animator.GetCurrentAnimatorStateInfo(0).IsName("Destroyed")));
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using DRARITEC.Bears;
 using DRARITEC.State;
 using DRARITEC.UI;
@@ -76,14 +77,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RelaunchAtADoorStartsWithTheMapAlone()
+		{
+			var ui = LeaveHome();
+			WalkTo(Scenes.PlasticDoor);
+			Assert.True(RunUntil(() => ui.CurrentPopup is EnterMiniGamePopup, 1f));
+			Click(Scenes.Names.EnterCloseButton);
+
+			Relaunch();
+			Assert.Equal(new[] { "MapPopup(Clone)" }, UnityEngine.Object.FindObjectsOfType<Popup>().Where(p => !(p is PurchaseFullVersionPopup)).Select(p => p.name));
+		}
+
+		[Fact]
 		public void StateOfAnotherVersionIsDropped()
 		{
 			LeaveHome();
 			WalkTo(new Vector3(-5, 0, -5));
+			var serializer = Find<PlayerPrefsStateSerializer>();
 			Host.Quit();
-			var state = Saved;
+			var state = serializer.Load();
 			state.LastLaunchedVersion = "0.9.0";
-			Find<PlayerPrefsStateSerializer>().Save(state);
+			serializer.Save(state);
 
 			NewProcess();
 			Scenes.RegisterAll();

@@ -10,7 +10,7 @@ namespace Game.Tests
 	public class RatingTests : ShopTest
 	{
 		[Theory]
-		[InlineData(Scenes.Names.RateStoreButton, "Application.OpenURL: market://details?id=")]
+		[InlineData(Scenes.Names.RateStoreButton, "Application.OpenURL: market://details?id=com.fenbemex.bebebearsfree\n")]
 		[InlineData(Scenes.Names.RateFeedbackButton, "Application.OpenURL: mailto:")]
 		[InlineData(Scenes.Names.RateCloseButton, null)]
 		public void TheRatingDialogComesOnTheThirdStartOnly(string button, string opens)

@@ -14,7 +14,7 @@ namespace Game.Tests
 			.Select(n => DateTimeOffset.FromUnixTimeMilliseconds(n.Value.TriggerAtMillis).LocalDateTime).ToArray();
 
 		[Fact]
-		public void PauseSchedulesFiveLocalizedRemindersAndReplacesTheOldOnes()
+		public void PauseAndQuitScheduleFiveLocalizedRemindersAndReplaceTheOldOnes()
 		{
 			Launch();
 			Host.Pause();
@@ -28,6 +28,11 @@ namespace Game.Tests
 
 			Host.Resume();
 			Host.Pause();
+			Assert.Equal(5, NotificationPlugin.Scheduled.Count);
+			Assert.Empty(NotificationPlugin.Scheduled.Keys.Intersect(first));
+
+			first = NotificationPlugin.Scheduled.Keys.ToArray();
+			Host.Quit();
 			Assert.Equal(5, NotificationPlugin.Scheduled.Count);
 			Assert.Empty(NotificationPlugin.Scheduled.Keys.Intersect(first));
 		}

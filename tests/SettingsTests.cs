@@ -37,6 +37,10 @@ namespace Game.Tests
 			OpenSettings(ui);
 			Assert.True(On(Scenes.Names.MusicToggle));
 			Assert.False(On(Scenes.Names.SoundToggle));
+			Assert.Equal(0, Played(Sound.PopupShow));
+			Click(Scenes.Names.SoundToggle);
+			Click(Scenes.Names.SettingsCloseButton);
+			Assert.Equal(1, Played(Sound.PopupHide));
 		}
 
 		[Fact]
@@ -46,13 +50,14 @@ namespace Game.Tests
 			var settings = OpenSettings(ui);
 			Click(Scenes.Names.InfoTab);
 			Assert.Null(GameObject.Find("ContainerSettings"));
+			Assert.Equal("Version 1.0.0", Text(Scenes.Names.VersionLabel).TrimEnd());
 			foreach (var button in new[] { Scenes.Names.ManualButton, Scenes.Names.PrivacyButton })
 			{
 				Click(button);
 				var manual = Await<ManualPanelPopup>(ui);
 				var view = manual.GetComponentInChildren<UniWebView>();
 				Assert.True(view.Shown);
-				Assert.EndsWith("/StreamingAssets/Bears-1.html", view.url);
+				Assert.EndsWith(button == Scenes.Names.ManualButton ? "/StreamingAssets/Bears-1.html" : "/StreamingAssets/Privacy.html", view.url);
 				if (button == Scenes.Names.ManualButton)
 					Click(Scenes.Names.ManualCloseButton);
 				else

@@ -114,16 +114,21 @@ namespace Game.Tests
 			Host.SetReachability(network);
 			IxroLixMain.Init("app", secret);
 			IxroLixMain.Flush();
+			// A second save in the same second, of a value JSON must escape.
+			string path = "D:\\game \"C:\\bears\"\n";
+			IxroLixMain.AddEvent("PATH", new Dictionary<string, object> { { "path", path } });
+			IxroLixMain.Flush();
 			Host.Run(30f);
 
-			Assert.Single(EventFiles());
+			Assert.Equal(2, EventFiles().Length);
 			Assert.Empty(Uploaded());
 
 			Host.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
 			Host.Resume();
-			Host.Step(2);
-			Assert.Equal(secret == Secret ? 0 : 1, EventFiles().Length);
-			Assert.Equal(secret == Secret ? new[] { "REGISTRATION" } : new string[0], Types());
+			Host.Step(4);
+			Assert.Equal(secret == Secret ? 0 : 2, EventFiles().Length);
+			Assert.Equal(secret == Secret ? new[] { "PATH", "REGISTRATION" } : new string[0], Types().OrderBy(t => t));
+			Assert.All(Uploaded().Where(e => (string)e["type"] == "PATH"), e => Assert.Equal(path, (string)e["data"]["path"]));
 		}
 	}
 }

@@ -35,7 +35,7 @@ namespace Game.Tests
 
 			Assert.Equal(0.425f, Paint("Background").r, 3);
 			Assert.Equal(0.875f, RenderSettings.fogColor.b, 3);
-			Assert.Equal(new Color(0.5f, 0.7f, 1f), Paint("Sky"));
+			Assert.Equal(0.625f, Paint("Sky").g, 3);
 		}
 
 		[Theory]

@@ -283,9 +283,8 @@ namespace IxroLix
                 Directory.CreateDirectory(eventsDir);
             }
 
-            // Names have one-second precision, so two saves in the same second write to the same
-            // file and the second overwrites the first.
-            string filename = "events_" + DateTime.Now.ToString("yyyy.MM.dd_HH.mm.ss") + ".json";
+            // Names have tick precision, so two saves in the same second get files of their own.
+            string filename = "events_" + DateTime.Now.ToString("yyyy.MM.dd_HH.mm.ss.fffffff") + ".json";
             string filePath = Path.Combine(eventsDir, filename);
 
             Debug.Log("Going to save  " + events.Count() + " events to file \"" + filePath + "\"");

@@ -1,5 +1,6 @@
 // Stand-in for DarkTonic.MasterAudio.MasterAudio (the audio plug-in is not available here): plays nothing;
-// keeps which sound groups play per transform (null = without transform) and which buses are muted.
+// keeps which sound groups play per transform (null = without transform) and which buses are muted. While the
+// mixer is muted (PersistentAudioSettings.MixerMuted), no sound starts.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -18,6 +19,8 @@ namespace DarkTonic.MasterAudio
 
 		public static bool PlaySound3DAtTransformAndForget(string sType, Transform sourceTrans)
 		{
+			if (PersistentAudioSettings.MixerMuted == true)
+				return false;
 			Playing.Add(new KeyValuePair<string, Transform>(sType, sourceTrans));
 			return true;
 		}

@@ -1,6 +1,8 @@
 // Stand-in for NGUI's UIRoot, UICamera, UIGrid, UIScrollView and UIDragScrollView (the NGUI plug-in is not
-// available here). Clicks come from the host and reach widgets only while an enabled UICamera is active, as
-// NGUI processes input only through enabled UICameras; a touch is raycast onto colliders for OnPress/OnDrag.
+// available here). Clicks come from the host and reach widgets only while an enabled UICamera of a UIRoot is
+// active, as NGUI processes input only through enabled UICameras. A touch is raycast onto colliders for
+// OnPress/OnDrag, and OnClick when it is released over the object it pressed: a UICamera under a UIRoot sees
+// the colliders under a UIRoot (NGUI's UI layer), one on a world camera the others.
 using UnityEngine;
 
 public class UIRoot : MonoBehaviour
@@ -28,8 +30,7 @@ public class UICamera : MonoBehaviour
         lastTouchPosition = touch.position;
         if (touch.phase == TouchPhase.Began)
         {
-            RaycastHit hit;
-            mPressed = Physics.Raycast(cachedCamera.ScreenPointToRay(touch.position), out hit) ? hit.collider.gameObject : null;
+            mPressed = Raycast(touch.position);
             if (mPressed != null) mPressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         }
         else if (mPressed != null && touch.phase == TouchPhase.Moved)
@@ -37,8 +38,17 @@ public class UICamera : MonoBehaviour
         else if (mPressed != null && touch.phase == TouchPhase.Ended)
         {
             mPressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            if (Raycast(touch.position) == mPressed) mPressed.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             mPressed = null;
         }
+    }
+
+    GameObject Raycast(Vector2 position)
+    {
+        bool ui = GetComponentInParent<UIRoot>() != null;
+        foreach (var hit in Physics.RaycastAll(cachedCamera.ScreenPointToRay(position)))
+            if ((hit.collider.GetComponentInParent<UIRoot>() != null) == ui) return hit.collider.gameObject;
+        return null;
     }
 
     internal static bool isProcessing
@@ -46,7 +56,7 @@ public class UICamera : MonoBehaviour
         get
         {
             foreach (UICamera c in FindObjectsOfType(typeof(UICamera)))
-                if (c.isActiveAndEnabled) return true;
+                if (c.isActiveAndEnabled && c.GetComponentInParent<UIRoot>() != null) return true;
             return false;
         }
     }

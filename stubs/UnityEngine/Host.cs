@@ -76,18 +76,18 @@ namespace UnityEngine
 
 		public static void Resume() => Broadcast("OnApplicationPause", false);
 
+		/// <summary>As in Unity, every live object is destroyed after OnApplicationQuit (OnDisable and OnDestroy run).</summary>
 		public static void Quit()
 		{
 			Broadcast("OnApplicationQuit", null);
 			QuitRequested = true;
+			DestroyRoots(true);
 		}
 
 		public static void Reset()
 		{
 			s_loading = true;
-			foreach (var o in Object.s_all.ToArray())
-				if (o is GameObject go && !go.m_destroyed && go.transform.m_parent == null)
-					go.DestroyNow();
+			DestroyRoots(true);
 			Object.s_all.Clear();
 			MonoBehaviour.s_list.Clear();
 			MonoBehaviour.s_starts.Clear();
@@ -104,6 +104,13 @@ namespace UnityEngine
 			QuitRequested = false;
 			ResetServices();
 			ResetSimulation();
+		}
+
+		static void DestroyRoots(bool kept)
+		{
+			foreach (var o in Object.s_all.ToArray())
+				if (o is GameObject go && !go.m_destroyed && go.transform.m_parent == null && (kept || !go.m_keep))
+					go.DestroyNow();
 		}
 
 		static void Broadcast(string message, object arg)
@@ -143,9 +150,7 @@ namespace UnityEngine
 				{
 					s_active = s_pendingLoad;
 					s_pendingLoad = -1;
-					foreach (var o in Object.s_all.ToArray())
-						if (o is GameObject go && !go.m_destroyed && go.transform.m_parent == null && !go.m_keep)
-							go.DestroyNow();
+					DestroyRoots(false);
 					s_defer++;
 					try
 					{

@@ -47,9 +47,6 @@ namespace DRARITEC.Animation
 					// xmlns:xsd attributes off the root element.
 					namespaces.Add(string.Empty, string.Empty);
 					xml_serializer.Serialize(xmlWriter, obj, namespaces);
-
-					xmlStream.Flush();
-					xmlStream.Close();
 				}
 			}
 		}//SaveFile()

@@ -90,6 +90,14 @@ namespace DRARITEC.Animation
 				state.Update();
 			}
 		}
+
+		/// <summary>
+		/// A disabled object leaves its state, as Unity's Animator does.
+		/// </summary>
+		public void OnDisable()
+		{
+			LeaveCurrentState();
+		}
 		#endregion MonoBehaviours
 
 

@@ -10,8 +10,8 @@ namespace DRARITEC.Animation
 {
 	/// <summary>
 	/// XML form of a CompositeFXEvent. The FXContainer's object and the mount points are kept by
-	/// name and found again under the controller; an empty container name means the controller's
-	/// own object.
+	/// name and found again under the controller; an empty container name, or the controller's own
+	/// name, means the controller's own object.
 	/// </summary>
 	public class CompositeFXProxy
 	{
@@ -41,7 +41,7 @@ namespace DRARITEC.Animation
 			e.EntryName = EntryName;
 			e.TimeToPlay = TimeToPlay;
 			e.TimeToStop = TimeToStop;
-			var container = string.IsNullOrEmpty(Container) ? root.gameObject : root.gameObject.FindChildRecoursively(Container);
+			var container = string.IsNullOrEmpty(Container) || Container == root.name ? root.gameObject : root.gameObject.FindChildRecoursively(Container);
 			e.FXContainer = container != null ? container.GetComponent<FXContainer>() : null;
 			e.MountPoints = MountPoints.Select(m => root.gameObject.FindChildRecoursively(m)).ToList();
 			if (e.FXContainer == null)

@@ -61,8 +61,12 @@ namespace IxroLix.Events
             }
             if (obj is string)
             {
-                // Double quotes inside strings become single quotes instead of being escaped.
-                return "\"" + obj.ToString().Replace('"', '\'') + "\"";
+                var sb = new StringBuilder("\"");
+                foreach (char c in (string) obj)
+                {
+                    sb.Append(c == '"' || c == '\\' ? "\\" + c : c < ' ' ? "\\u" + ((int) c).ToString("x4") : c.ToString());
+                }
+                return sb.Append("\"").ToString();
             }
             if (obj is char || obj is DateTime)
             {
