@@ -79,7 +79,8 @@ namespace Game.Tests
 			var saved = Dragon("Dragon", Flame(), 0);
 			AnimationXMLSerializer.SaveFile(DataPath, "Dragon", new CharacterAnimationControllerXmlProxy("Dragon", saved));
 			UnityEngine.Object.DestroyImmediate(saved.gameObject);
-			var dragon = Dragon("Dragon", Flame(), 0, File.ReadAllText(DataPath + "/Dragon.xml"));
+			var flame = Flame();
+			var dragon = Dragon("Dragon", flame, 0, File.ReadAllText(DataPath + "/Dragon.xml"));
 			var mouth = dragon.transform.Find("Mouth");
 			var tail = dragon.transform.Find("Tail");
 			Host.Run(0.5f);
@@ -104,6 +105,14 @@ namespace Game.Tests
 			Assert.False(fx.gameObject.activeInHierarchy);
 			Host.Run(1f);
 			Assert.False(fx.gameObject.activeInHierarchy);
+
+			// Another creature breathing the same flame gets the pooled one, on its own mouth and tail.
+			var other = Dragon("Other", flame, 5);
+			Host.Run(0.5f);
+			Breathe(other, 0.4f);
+			Assert.Same(fx, other.transform.Find("Mouth").GetComponentInChildren<PrefabFX>());
+			AssertNear(other.transform.Find("Mouth").position, fx.transform.TransformPoint(Vector3.zero));
+			AssertNear(other.transform.Find("Tail").position, fx.transform.TransformPoint(Vector3.right));
 		}
 
 		[Fact]

@@ -7,11 +7,10 @@ namespace Game.Tests
 {
 	public class AttractionTests : MapTest
 	{
-		/// <summary>Attractions are offered once a hero has been chosen, so from the next launch on.</summary>
-		static AttractionPointer ComeBack()
+		/// <summary>Attractions are offered as soon as Kesha has been chosen on a fresh map.</summary>
+		static AttractionPointer ChooseKesha()
 		{
 			LeaveHome();
-			Relaunch();
 			Host.Step(2);
 			return Map.AttractionPointer;
 		}
@@ -19,7 +18,7 @@ namespace Game.Tests
 		[Fact]
 		public void PointerLeadsToAnUnvisitedAttractionAndMovesOnAfterAVisit()
 		{
-			var pointer = ComeBack();
+			var pointer = ChooseKesha();
 			var first = pointer.Target;
 			Assert.NotNull(first);
 			Assert.True(pointer.gameObject.activeInHierarchy);
@@ -44,7 +43,7 @@ namespace Game.Tests
 		[InlineData("not bought")]
 		public void PointerSkipsAttractionsTheHeroCannotUse(string why)
 		{
-			var pointer = ComeBack();
+			var pointer = ChooseKesha();
 			foreach (var name in new[] { "Swing", "Pond" })
 			{
 				var go = GameObject.Find(name);

@@ -126,6 +126,15 @@ namespace Game.Tests
 			Click(Scenes.Names.CloseShapesButton);
 			Drag(290, 420, 600, 420);
 			At(new Vector3(-40, 60, 0), element.position);
+
+			// Once the shape is done the window no longer lets go of it.
+			Drag(290, 360, 640, 420);
+			Drag(290, 300, 680, 420);
+			Assert.True(ShapeDone);
+			Click(Scenes.Names.SelectShapeButton);
+			Click(Scenes.Names.CloseShapesButton);
+			Drag(600, 420, 300, 200);
+			At(new Vector3(-40, 60, 0), element.position);
 		}
 
 		[Fact]

@@ -58,7 +58,10 @@ namespace Game.Tests
 			var ui = LeaveHome();
 			var told = new List<string[]>();
 			Shop.OnPurchaseSuccess += told.Add;
+			var shown = 0;
+			ui.OnShowedPurchasePopup += () => shown++;
 			WalkToFox(ui);
+			Assert.Equal(1, shown);
 			Assert.Equal("Fox", Text(Scenes.Names.ProductTitle));
 			Assert.Equal("Buy for ¥6", Text(Scenes.Names.PriceLabel));
 

@@ -3,6 +3,8 @@ using System.Linq;
 using DRARITEC.Bears;
 using DRARITEC.Config;
 using DRARITEC.State;
+using DRARITEC.UI;
+using Example;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
@@ -17,12 +19,26 @@ namespace Game.Tests
 		public void ResettingClearsTheSavedStateOfEveryGameplaySceneOnly()
 		{
 			Launch();
-			var keys = new[] { "State_Map", "State_Plastic", "State_Wearing", "State_Panel", "State_Main" };
+			var keys = new[] { "State_Map", "State_Plastic", "State_Wearing", "State_Panel", "MapState", Recent, "State_Main" };
 			foreach (var key in keys)
 				PlayerPrefs.SetString(key, "{}");
 			Find<SceneController>().ResetAllScenes();
 			NewProcess();
-			Assert.Equal(new[] { false, false, false, false, true }, keys.Select(PlayerPrefs.HasKey));
+			Assert.Equal(new[] { false, false, false, false, false, false, true }, keys.Select(PlayerPrefs.HasKey));
+		}
+
+		[Fact]
+		public void ALoadingBarGoneWithItsSceneIsNoLongerFed()
+		{
+			Launch();
+			var bar = Scenes.Add<UIProgressBar>(Scenes.Go("LoadingBar"));
+			Scenes.Add<ProgressListener>(bar.gameObject);
+			ProgressNotifier.OnProgressChanged(0.5f);
+			Assert.Equal(0.5f, bar.value);
+			Object.Destroy(bar.gameObject);
+			Host.Step();
+			ProgressNotifier.OnProgressChanged(0.9f);
+			Assert.Equal(0.5f, bar.value);
 		}
 
 		[Theory]

@@ -93,10 +93,19 @@ namespace DRARITEC.Animation
 				Debug.LogError("Missing mount point on "+entry.EntryName);
 				return;
 			}
-			// The mount points are set on the prefab's component, not on the spawned instance, so
-			// every later pop of that prefab inherits them. Null mounts are skipped without using
-			// an index, so the remaining mounts shift down.
-			var mountableFx = GetMountableFX(entry);
+			// Only one instance per entry name plays at a time; replaying restarts it.
+			if (_playingFxs.TryGetValue(entryName, out var playingFx))
+			{
+				playingFx.Stop();
+				_playingFxs.Remove(entryName);
+			}
+			// The instance is parented to the first mount point; a null first mount point would
+			// throw here.
+			var poolObject = PoolManagerSingleton.Pop(entry.PrefabFX.gameObject, Vector3.zero, mountPoints.First().transform, true);
+			// The mount points are set on the spawned instance, since a pooled instance keeps those of
+			// its last play. Null mounts are skipped without using an index, so the remaining mounts
+			// shift down.
+			var mountableFx = GetMountableFX(poolObject.Instance);
 			if (mountableFx!=null)
 			{
 
@@ -117,15 +126,7 @@ namespace DRARITEC.Animation
 
 			}
 
-			// Only one instance per entry name plays at a time; replaying restarts it.
-			if (_playingFxs.TryGetValue(entryName, out var playingFx))
-			{
-				playingFx.Stop();
-				_playingFxs.Remove(entryName);
-			}
-			// The instance is parented to the first mount point; a null first mount point would
-			// throw here.
-			playingFx = new PlayingFX(PoolManagerSingleton.Pop(entry.PrefabFX.gameObject, Vector3.zero, mountPoints.First().transform, true));
+			playingFx = new PlayingFX(poolObject);
 			_playingFxs.Add(entryName, playingFx.Play());
 		}//Play()
 
@@ -144,7 +145,7 @@ namespace DRARITEC.Animation
 			var entry = _containerEntries.FirstOrDefault(ci => ci.EntryName == entryName);
 			if (entry!=null)
 			{
-				var mountableFx = GetMountableFX(entry);
+				var mountableFx = GetMountableFX(entry.PrefabFX.gameObject);
 				if (mountableFx!=null)
 					return mountableFx.MountPointsCount;
 			}
@@ -160,9 +161,9 @@ namespace DRARITEC.Animation
 		/// <summary>
 		/// Get feasible IMountableFX
 		/// </summary>
-		private static IMountableFX GetMountableFX(FXContainerEntry entry)
+		private static IMountableFX GetMountableFX(GameObject fx)
 		{
-			var comps = entry.PrefabFX.gameObject.GetComponents(typeof(IMountableFX));
+			var comps = fx.GetComponents(typeof(IMountableFX));
 			if(comps!=null && comps.Length > 0)
 			{
 				return comps[0] as IMountableFX;

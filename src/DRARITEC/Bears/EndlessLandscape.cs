@@ -359,6 +359,7 @@ namespace DRARITEC.Bears
 
             _activeHeroType = HeroTypes.Kesha;
             ActiveHero = Heroes[0];
+            this.InitAttractiveObjects();
             kesha.ExitFromHome();
 
             foreach (var tile in Tiles)

@@ -73,10 +73,10 @@ namespace DRARITEC.Bears {
 
         /// <summary>
         /// Mass colliders are off while the selection window is open, so dragging in the window
-        /// can't reshape the clay.
+        /// can't reshape the clay; a finished shape keeps them off.
         /// </summary>
         private void SelectShapeWndClosing(SelectMinigameWnd obj) {
-            SetMassesEnabled(true);
+            SetMassesEnabled(!_isDone);
         }
 
         private void SelectShapeWndOpening(SelectMinigameWnd obj) {

@@ -215,8 +215,7 @@ namespace DRARITEC.Bears
       _moveToTargetFromPosition = transform.position;
       _moveToTargetDestinationPosition = pos;
       TargetPosition = pos;
-      // A zero length (target equal to the start) makes the per-frame step in Update divide by
-      // zero.
+      // A zero length (target equal to the start) is reached on the next Update.
       _pathLength = (_moveToTargetDestinationPosition - _moveToTargetFromPosition).magnitude;
     }
 
@@ -331,7 +330,11 @@ namespace DRARITEC.Bears
 
           TargetPosition = transform.position + moveNormDirection;
           var dir = new Vector3(TargetPosition.x, 0, TargetPosition.z) - new Vector3(transform.position.x, 0, transform.position.z);
-          TargetDirection = dir.normalized;
+          // A touch under the hero keeps the direction it faces.
+          if (dir != Vector3.zero)
+          {
+            TargetDirection = dir.normalized;
+          }
           // A constant downward term keeps the CharacterController pressed to the ground.
           _moveDirection = (dir.normalized * Time.deltaTime + Vector3.down * 9.8f);
         }
@@ -353,8 +356,8 @@ namespace DRARITEC.Bears
       else if (!_isTargetReached)
       {
         // The step uses the last key's value as speed, normalized by path length, so travel time
-        // is _pathLength divided by that value.
-        _coveredDistanceNorm += accelerationCurve[accelerationCurve.length - 1].value * Time.deltaTime / _pathLength;
+        // is _pathLength divided by that value; a zero path is covered at once.
+        _coveredDistanceNorm = _pathLength > 0 ? _coveredDistanceNorm + accelerationCurve[accelerationCurve.length - 1].value * Time.deltaTime / _pathLength : 1f;
         _controller.transform.position= Vector3.Lerp(_moveToTargetFromPosition, TargetPosition, _coveredDistanceNorm);
         if (_coveredDistanceNorm >= 1f)
         {
@@ -368,9 +371,8 @@ namespace DRARITEC.Bears
         {
 
 
-          // Evaluates the curve at the key count minus one, used as a time value, not at the last
-          // key's time.
-          _currentSpeed = accelerationCurve.Evaluate(accelerationCurve.keys.Length - 1);
+          // The speed is the curve at its last key's time, the one the step above uses.
+          _currentSpeed = accelerationCurve.Evaluate(accelerationCurve[accelerationCurve.length - 1].time);
           var dir = new Vector3(TargetPosition.x, 0, TargetPosition.z) - new Vector3(transform.position.x, 0, transform.position.z);
           TargetDirection = dir.normalized;
         }
@@ -635,7 +637,7 @@ namespace DRARITEC.Bears
 
     private Vector3 _moveToTargetFromPosition;
     private Vector3 _moveToTargetDestinationPosition;
-    private bool _isTargetReached;
+    private bool _isTargetReached = true;
 
     private void OnTargetReached()
     {

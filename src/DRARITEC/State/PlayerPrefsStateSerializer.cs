@@ -42,6 +42,8 @@ namespace DRARITEC.State {
 				PlayerPrefs.DeleteKey(PlayerPrefsStateSerializerHelper.SceneKey(sceneName));
 			}
 			PlayerPrefs.DeleteKey(PlayerPrefsStateSerializerHelper.SceneKey(PanelKey));
+			PlayerPrefs.DeleteKey("MapState");
+			PlayerPrefs.DeleteKey("recentlyPlayedConstructors");
 			PlayerPrefs.Save();
 		}
 

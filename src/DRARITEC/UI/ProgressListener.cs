@@ -10,9 +10,18 @@ namespace DRARITEC.UI
         {
             _progressBar = GetComponent<UIProgressBar>();
 
-            // Subscribes to a static event and never unsubscribes, so the handler outlives this
-            // object.
-            ProgressNotifier.ProgressChanged += progress =>{ _progressBar.value = progress; };
+            // The static event outlives this object, so the handler is removed when it is destroyed.
+            ProgressNotifier.ProgressChanged += OnProgressChanged;
+        }
+
+        private void OnProgressChanged(float progress)
+        {
+            _progressBar.value = progress;
+        }
+
+        public void OnDestroy()
+        {
+            ProgressNotifier.ProgressChanged -= OnProgressChanged;
         }
     }
 }

@@ -523,11 +523,12 @@ namespace DRARITEC.UI
 				}
 
 	            ShowPopup(_objectPurchasePopupPrefab);
+
+				if (OnShowedPurchasePopup != null)
+					OnShowedPurchasePopup();
+
 	            return true;
 		    }
-
-			if (OnShowedPurchasePopup != null)
-				OnShowedPurchasePopup();
 
 			return false;
 		}

@@ -23,7 +23,8 @@ namespace DRARITEC.Unity
             var asset = Resources.Load<T>(resourcePath);
             
             // prevent direct changes to this object
-            asset.hideFlags = HideFlags.HideInHierarchy | HideFlags.NotEditable | HideFlags.DontSaveInBuild | HideFlags.DontSaveInEditor | HideFlags.DontUnloadUnusedAsset;
+            if (asset != null)
+                asset.hideFlags = HideFlags.HideInHierarchy | HideFlags.NotEditable | HideFlags.DontSaveInBuild | HideFlags.DontSaveInEditor | HideFlags.DontUnloadUnusedAsset;
 
             return asset;
         }

@@ -21,9 +21,9 @@ namespace DRARITEC.Unity
                 return;
             }
 
-            // Reading renderer.material already makes a copy; this wraps it in a second one, which
-            // is the one this component owns and destroys.
-            _materialCopy = new Material(renderer.material);
+            // The copy is made from the shared material, since reading renderer.material would
+            // make a second copy that nothing destroys.
+            _materialCopy = new Material(renderer.sharedMaterial);
             
             renderer.material = _materialCopy;
         }
