@@ -27,7 +27,7 @@ public struct UniWebViewMessage {
   public string path { get; private set; }
   public Dictionary<string, string> args { get; private set; }
 
-  public UniWebViewMessage(string rawMessage) {
+  public UniWebViewMessage(string rawMessage) : this() {
     this.rawMessage = rawMessage;
     var URLParts = rawMessage.Split(new string[] { "://" }, StringSplitOptions.None);
     if (URLParts.Length >= 2) {

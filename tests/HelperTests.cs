@@ -143,6 +143,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WebViewInsetsCompareWithNullAndByTheirSides()
+		{
+			UniWebViewEdgeInsets none = null;
+			Assert.True(none == null);
+			Assert.False(none != null);
+			Assert.True(new UniWebViewEdgeInsets(5, 5, 5, 5) != null);
+			Assert.True(new UniWebViewEdgeInsets(5, 5, 5, 5) == new UniWebViewEdgeInsets(5, 5, 5, 5));
+		}
+
+		[Fact]
 		public void ParticleAndDelayHelpersActOnTime()
 		{
 			var burst = Go("Burst");

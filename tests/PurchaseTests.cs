@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using DRARITEC.Bears.InApp;
 using DRARITEC.IAP;
@@ -165,6 +166,38 @@ namespace Game.Tests
 			Assert.True(queue.isEmpty());
 			Assert.Equal(paid, Shop.IsPurchased("Fox"));
 			Assert.Equal(paid, Shop.IsPurchased("Clod"));
+		}
+
+		[Fact]
+		public void AStoreStartThatFailsIsRetriedWithEachHandlerOnce()
+		{
+			var ui = LeaveHome();
+			// The store reports that its start failed; the shop starts it again ten seconds later.
+			typeof(InAppPurchaseManager).GetMethod("InitFailed", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Shop, null);
+			Host.Run(10.5f);
+			var told = new List<string[]>();
+			Shop.OnPurchaseSuccess += told.Add;
+			WalkToFox(ui);
+			Click(Scenes.Names.BuyButton);
+			Await<MessagePopup>(ui);
+			Assert.Equal(new string[][] { null }, told);
+		}
+
+		[Fact]
+		public void AHuaweiPriceReadsTheSameInAGermanLocale()
+		{
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				var product = new HuaweiProductWrapper(new Dictionary<string, string>
+					{ { "Id", "foxy" }, { "productName", "Fox" }, { "productDesc", "" }, { "amount", "6.00" } });
+				Assert.Equal(6f, product.Price);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 	}
 }

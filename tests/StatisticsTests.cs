@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -129,6 +131,35 @@ namespace Game.Tests
 			Assert.Equal(secret == Secret ? 0 : 2, EventFiles().Length);
 			Assert.Equal(secret == Secret ? new[] { "PATH", "REGISTRATION" } : new string[0], Types().OrderBy(t => t));
 			Assert.All(Uploaded().Where(e => (string)e["type"] == "PATH"), e => Assert.Equal(path, (string)e["data"]["path"]));
+		}
+
+		[Fact]
+		public void EventsFromAGermanDeviceInTokyoUploadWithPlainNumbersAndUtcTimes()
+		{
+			var culture = CultureInfo.CurrentCulture;
+			string zone = Environment.GetEnvironmentVariable("TZ");
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+			TimeZoneInfo.ClearCachedData();
+			try
+			{
+				Host.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+				IxroLixMain.Init("app", Secret);
+				IxroLixMain.AddEvent("SCORE", new Dictionary<string, object> { { "share", 0.5f }, { "best", double.NaN } });
+				IxroLixMain.Flush();
+				Host.Step(2);
+
+				var score = Uploaded().Single(e => (string)e["type"] == "SCORE");
+				Assert.Equal(0.5, (double)score["data"]["share"]);
+				Assert.Equal(JTokenType.Null, score["data"]["best"].Type);
+				Assert.InRange((long)score["timestamp"], DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+				Environment.SetEnvironmentVariable("TZ", zone);
+				TimeZoneInfo.ClearCachedData();
+			}
 		}
 	}
 }

@@ -7,12 +7,11 @@ namespace IxroLix
         private static readonly DateTime _origin = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
         /// <summary>
-        /// Seconds since 1970 UTC, truncated to int. A local-kind DateTime is subtracted as is,
-        /// without conversion to UTC.
+        /// Seconds since 1970 UTC, truncated to int. A local-kind DateTime is converted to UTC first.
         /// </summary>
         public static int ToUnixTimestamp(this DateTime dateTime)
         {
-            return (int) (dateTime - _origin).TotalSeconds;
+            return (int) (dateTime.ToUniversalTime() - _origin).TotalSeconds;
         }
     }
 }

@@ -67,10 +67,9 @@ namespace IxroLix
 
             _queue.Enqueue(newEvent);
 
-            // parameters must not be null here, or Count throws after the event has already been
-            // queued.
+            // parameters may be null; such an event has no data.
             Debug.Log("Event #" + _queue.Count + " added: " + eventType +
-                       ". Parameters count: " + parameters.Count);
+                       ". Parameters count: " + (parameters == null ? 0 : parameters.Count));
 
             if (_queue.Count >= MaxQueueSize)
             {
@@ -148,7 +147,7 @@ namespace IxroLix
             var headers = new Dictionary<string, string>
                 {
                     {"Content-Type", "application/json"},
-                    {"Content-Length", postData.Length.ToString()}
+                    {"Content-Length", Encoding.UTF8.GetByteCount(postData).ToString()}
                 };
 
             var encoding = new UTF8Encoding();

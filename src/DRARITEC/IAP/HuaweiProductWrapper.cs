@@ -32,7 +32,7 @@ namespace DRARITEC.IAP
             LocalizedDescription = productsInfo[_productDesc];
             LocalizedPrice = "¥" + productsInfo[_amount];
             Currency = "CNY";
-            Price = System.Convert.ToSingle(productsInfo[_amount]);
+            Price = System.Convert.ToSingle(productsInfo[_amount], System.Globalization.CultureInfo.InvariantCulture);
             TransactionId = Id;
             ProductType = ProductType.NonConsumable;
         }

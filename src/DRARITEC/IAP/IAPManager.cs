@@ -350,6 +350,10 @@ namespace DRARITEC.IAP
 					catch (Exception e)
 					{
 						Debug.LogError("[IAP] Exception in client code: " + e);
+						// Left unconfirmed so the store delivers it again; the purchase or restore still ends.
+						PurchaseInProgress = false;
+						if (_restorer != null)
+							_restorer.PurchaseValidationFinished(productWrapper, success);
 						return;
 					}
 

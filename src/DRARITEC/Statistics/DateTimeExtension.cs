@@ -5,7 +5,7 @@ namespace DRARITEC.Statistics {
 		private static readonly DateTime _origin = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
 		public static int ToUnixTimestamp(this DateTime dateTime) {
-			return (int)(dateTime - _origin).TotalSeconds;
+			return (int)(dateTime.ToUniversalTime() - _origin).TotalSeconds;
 		}
 	}
 }

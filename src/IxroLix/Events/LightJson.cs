@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -93,9 +94,12 @@ namespace IxroLix.Events
                 return WriteArray(objects);
             }
 
-            // Numbers use ToString with the current culture, so a comma decimal separator gives
-            // invalid JSON.
-            return obj.ToString().Replace('"', '\'');
+            // Numbers use the invariant culture; NaN and infinities, which JSON lacks, become null.
+            if ((obj is float || obj is double) && (double.IsNaN(Convert.ToDouble(obj)) || double.IsInfinity(Convert.ToDouble(obj))))
+            {
+                return "null";
+            }
+            return Convert.ToString(obj, CultureInfo.InvariantCulture).Replace('"', '\'');
         }
     }
 }

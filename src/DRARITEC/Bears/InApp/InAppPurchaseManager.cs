@@ -230,6 +230,11 @@ namespace DRARITEC.Bears.InApp
             Debug.LogError("Init IAPManager Failed");
             IAPManager.Instance.InitSucceeded -= InitSucceeded;
             IAPManager.Instance.InitFailed -= InitFailed;
+            IAPManager.Instance.PurchaseSucceeded -= PurchaseSucceeded;
+            IAPManager.Instance.PurchaseCanceled -= PurchaseCanceled;
+            IAPManager.Instance.PurchaseFailed -= PurchaseFailed;
+            IAPManager.Instance.RestoreSucceeded -= RestoreSucceeded;
+            IAPManager.Instance.RestoreFailed -= RestoreFailed;
 
             Invoke("Init", 10f);
         }
