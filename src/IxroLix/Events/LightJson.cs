@@ -95,7 +95,7 @@ namespace IxroLix.Events
             }
 
             // Numbers use the invariant culture; NaN and infinities, which JSON lacks, become null.
-            if ((obj is float || obj is double) && (double.IsNaN(Convert.ToDouble(obj)) || double.IsInfinity(Convert.ToDouble(obj))))
+            if ((obj is float || obj is double) && !double.IsFinite(Convert.ToDouble(obj)))
             {
                 return "null";
             }
