@@ -300,7 +300,7 @@ namespace DRARITEC.Bears
         Animator.SetFloat("Random", UnityEngine.Random.Range(0f, 1f));
         if (touch != null)
         {
-          if (UiController.IsClickButton((Vector3)touch.Position))
+          if (UiController.IsClickButton(touch.Position))
           {
             return;
           }
