@@ -404,7 +404,7 @@ namespace DRARITEC.Bears
 
       // After moving more than 10 units from where control began, every tile's static hero
       // transforms are reset once.
-      if (_becameControlledPoint != null && Vector3.SqrMagnitude(transform.position - _becameControlledPoint.Value) > 10*10)
+      if (_becameControlledPoint != null && Vector3.SqrMagnitude(transform.position - _becameControlledPoint.Value) > MovementDistanceThreshold * MovementDistanceThreshold)
       {
         _becameControlledPoint = null;
         foreach (HeroTypes heroType in Enum.GetValues(typeof(HeroTypes)))
