@@ -517,11 +517,11 @@ namespace DRARITEC.Bears
         return;
       }
 
-      var gameObject = _takenObject;
-      gameObject.transform.SetParent(slot.transform);
-      gameObject.transform.localPosition = Vector3.zero;
-      gameObject.transform.localScale = Vector3.one;
-      gameObject.transform.localRotation = Quaternion.identity;
+      var takenObject = _takenObject;
+      takenObject.transform.SetParent(slot.transform);
+      takenObject.transform.localPosition = Vector3.zero;
+      takenObject.transform.localScale = Vector3.one;
+      takenObject.transform.localRotation = Quaternion.identity;
       _takenObject = null;
     }
 
@@ -543,15 +543,15 @@ namespace DRARITEC.Bears
 
     private IEnumerator SmoothChangeObjectPositionCoroutine(Transform obj, Vector3 from, Vector3 to)
     {
-      var time = MechanimAnimationEvent.TransitionDuration;
-      var timeLeft = 0f;
-      // Loops until the exact target is reached; Lerp reaches it once dt is at least 1.
+      var duration = MechanimAnimationEvent.TransitionDuration;
+      var elapsedTime = 0f;
+      // Loops until the exact target is reached; Lerp reaches it once progress is at least 1.
       while (obj.localPosition != to)
       {
-        var dt = timeLeft / time;
-        obj.localPosition = Vector3.Lerp(from, to, dt);
+        var progress = elapsedTime / duration;
+        obj.localPosition = Vector3.Lerp(from, to, progress);
         yield return new WaitForEndOfFrame();
-        timeLeft += Time.deltaTime;
+        elapsedTime += Time.deltaTime;
       }
     }
 
