@@ -594,7 +594,7 @@ namespace DRARITEC.Bears
       _isAtHome = isAtHome;
     }
 
-    private void FromHomeFrameReached(Animator animation)
+    private void FromHomeFrameReached(Animator animator)
     {
       if (_fromHomeMechanimAnimationEvent != null)
       {
@@ -604,7 +604,7 @@ namespace DRARITEC.Bears
       OnExtitFromHomeAnimationFrameReached();
     }
 
-    private void FromHomeStateExit(Animator animator, AnimatorStateInfo stateInfo, int arg3)
+    private void FromHomeStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
       if (_fromHomeMechanimAnimationEvent != null)
       {
