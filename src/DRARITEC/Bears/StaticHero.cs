@@ -148,9 +148,9 @@ namespace DRARITEC.Bears {
 			EndlessLandscape.Instance.OnActiveHeroChanged();
 		}
 
-		private void ExchangeWithHeroTargetReached(PlayerControl obj) {
-			obj.TargetReached -= ExchangeWithHeroTargetReached;
-			EndlessLandscape.Instance.PutHeroToPool(obj);
+		private void ExchangeWithHeroTargetReached(PlayerControl hero) {
+			hero.TargetReached -= ExchangeWithHeroTargetReached;
+			EndlessLandscape.Instance.PutHeroToPool(hero);
 		}
 
 		public void ExitFromHome() {
@@ -183,16 +183,16 @@ namespace DRARITEC.Bears {
 			_playerControl.IsCurrentlyAnimated = false;
 			_playerControl.ResetRotation();
 
-			var temp = _playerControl;
+			var exitedHero = _playerControl;
 
-			EndlessLandscape.FollowObject.FollowObj = temp.gameObject;
+			EndlessLandscape.FollowObject.FollowObj = exitedHero.gameObject;
 			_playerControl = EndlessLandscape.Instance.GetHeroFromPool(_playerControl.HeroType);
 			_playerControl.transform.SetParent(transform);
 			_playerControl.transform.localPosition = Vector3.zero;
 
-			if (temp != null) {
-				temp.gameObject.SetActive(true);
-				temp.BaseAnimationController.Enable();
+			if (exitedHero != null) {
+				exitedHero.gameObject.SetActive(true);
+				exitedHero.BaseAnimationController.Enable();
 
 				if (_exchangeWithHero != null) {
 					var nearestTile = EndlessLandscape.Instance.GetNearestTile(_exchangeWithHero.transform.position);
@@ -209,10 +209,10 @@ namespace DRARITEC.Bears {
 					}
 				}
 
-				temp.IsControlled = true;
+				exitedHero.IsControlled = true;
 
 				foreach (var tile in EndlessLandscape.Instance.Tiles) {
-					tile.SetStaicHeroEnabled(temp.HeroType, false);
+					tile.SetStaicHeroEnabled(exitedHero.HeroType, false);
 				}
 
 				SoundExtensions.Play(Sound.CharacterChange);
