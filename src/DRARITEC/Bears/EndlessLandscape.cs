@@ -151,8 +151,7 @@ namespace DRARITEC.Bears
                 if (Heroes.Any(h => h.IsCurrentlyAnimated))
                 {
                     // SingleOrDefault throws if more than one hero is animated at once.
-                    var selectedHero = Heroes.SingleOrDefault(h => h.IsCurrentlyAnimated);
-                    hero = selectedHero;
+                    hero = Heroes.SingleOrDefault(h => h.IsCurrentlyAnimated);
                 }
             }
 
