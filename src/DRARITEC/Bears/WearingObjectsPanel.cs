@@ -42,8 +42,8 @@ namespace DRARITEC.Bears
 
         var slot = _slots[i];
 
-        var helper = NGUITools.AddChild(slot, _prefabs[objIdx].gameObject);
-        var instance = helper.GetComponent<PlacableObject>();
+        var child = NGUITools.AddChild(slot, _prefabs[objIdx].gameObject);
+        var instance = child.GetComponent<PlacableObject>();
         // Before the tutorial is done, nothing is subscribed here; SubscribeToEvents does it
         // later, and calling it after completion would subscribe twice.
         if (WearTutorial.IsCompleted)
@@ -67,11 +67,11 @@ namespace DRARITEC.Bears
       }
     }
 
-    private void WearingObjectPlaced(PlacableObject obj)
+    private void WearingObjectPlaced(PlacableObject placableObject)
     {
       // Unsubscribing first makes each instance count once, even if Placed fires again.
-      obj.Placed -= WearingObjectPlaced;
-      StatsCollector.MinigameSuccessfullyComplete("Wearing_" + obj.name);
+      placableObject.Placed -= WearingObjectPlaced;
+      StatsCollector.MinigameSuccessfullyComplete("Wearing_" + placableObject.name);
       // The panel only hides and raises Hided once Start has run and found a TweenPosition.
       if (_tweener != null)
       {
