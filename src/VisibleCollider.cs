@@ -5,8 +5,8 @@ public class VisibleCollider : MonoBehaviour {
 		Gizmos.color = Color.green;
 		// Throws if there is no BoxCollider on this object.
 		var box = GetComponent("BoxCollider") as BoxCollider;
-		var bl2 = box.transform.TransformPoint(box.center);
+		var worldCenter = box.transform.TransformPoint(box.center);
 		// The cube stays axis aligned; its size is the collider's size in world scale.
-		Gizmos.DrawWireCube(bl2, Vector3.Scale(box.size, box.transform.lossyScale));
+		Gizmos.DrawWireCube(worldCenter, Vector3.Scale(box.size, box.transform.lossyScale));
 	}
 }
