@@ -11,8 +11,7 @@ namespace DRARITEC.Unity
         public static T LoadFromAsset<T>(string assetPath) where T : ScriptableObject
         {
 #if UNITY_EDITOR
-            var asset = AssetDatabase.LoadAssetAtPath<T>(assetPath);
-            return asset;
+            return AssetDatabase.LoadAssetAtPath<T>(assetPath);
 #else
             return null;
 #endif

@@ -34,9 +34,7 @@ namespace DRARITEC.Unity.PrefabUtils {
             string prefabPath = _prefabPaths.FirstOrDefault(p => p.Contains(prefabName));
             // Returns the asset itself, not an instance; callers must Instantiate it before
             // changing it.
-            GameObject originalPrefab = Resources.Load<GameObject>(prefabPath);
-
-            return originalPrefab;
+            return Resources.Load<GameObject>(prefabPath);
         }
     }
 }
