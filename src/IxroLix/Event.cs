@@ -68,8 +68,7 @@ namespace IxroLix
             }
 
             // Lowercase hex of the MD5, 32 characters.
-            string signature = sb.ToString().ToLower();
-            return signature;
+            return sb.ToString().ToLower();
         }
     }
 }

@@ -151,8 +151,7 @@ namespace IxroLix
                 };
 
             var encoding = new UTF8Encoding();
-            var www = new WWW(URL, encoding.GetBytes(postData), headers);
-            return www;
+            return new WWW(URL, encoding.GetBytes(postData), headers);
         }
 
         private IEnumerable<string> GetFiles()
@@ -181,8 +180,7 @@ namespace IxroLix
 
         private static string GetEventsDir()
         {
-            string dir = Application.persistentDataPath + "/events";
-            return dir;
+            return Application.persistentDataPath + "/events";
         }
 
         private IEnumerator SendLocallyStoredEvents()

@@ -25,8 +25,7 @@ namespace DRARITEC.IAP
         private static AndroidJavaObject getCurrentActivity()
         {
             AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
-            return activity;
+            return unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
         }
 
         private class ConnectHandler : AndroidJavaProxy
