@@ -28,8 +28,8 @@ public class UniWebViewEdgeInsets {
     if (obj == null || GetType() != obj.GetType()) {
       return false;
     }
-    var size = (UniWebViewEdgeInsets)obj;
-    return top == size.top && left == size.left && bottom == size.bottom && right == size.right;
+    var insets = (UniWebViewEdgeInsets)obj;
+    return top == insets.top && left == insets.left && bottom == insets.bottom && right == insets.right;
   }
 
   public static bool operator ==(UniWebViewEdgeInsets inset1, UniWebViewEdgeInsets inset2) {
