@@ -517,11 +517,10 @@ namespace DRARITEC.Bears
         return;
       }
 
-      var takenObject = _takenObject;
-      takenObject.transform.SetParent(slot.transform);
-      takenObject.transform.localPosition = Vector3.zero;
-      takenObject.transform.localScale = Vector3.one;
-      takenObject.transform.localRotation = Quaternion.identity;
+      _takenObject.transform.SetParent(slot.transform);
+      _takenObject.transform.localPosition = Vector3.zero;
+      _takenObject.transform.localScale = Vector3.one;
+      _takenObject.transform.localRotation = Quaternion.identity;
       _takenObject = null;
     }
 
